@@ -1,7 +1,5 @@
 using Microsoft.AspNetCore.Mvc;
 using MES.Service.Modes;
-using MES.Service.Modes.param;
-using MES.Service.Modes.PdaModes.param;
 using MES.Service.service;
 using MES.Service.util;
 using System.Linq.Expressions;

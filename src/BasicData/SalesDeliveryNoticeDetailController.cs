@@ -1,14 +1,11 @@
 using Microsoft.AspNetCore.Mvc;
-using MES.Service.Business;
 using MES.Service.util;
-using MESApplication.Attributes;
 using System;
 using Microsoft.AspNetCore.Http;
 
 using MES.Service.Modes;
 using MES.Service.service.BasicData;
 using MES.Service.Modes.BasicData;
-using MES.Service.Common.JWT;
 using MES.Service.Dto;
 
 namespace MESApplication.Controllers.BasicData

@@ -1,7 +1,5 @@
 using Microsoft.AspNetCore.Mvc;
-using MES.Service.Business;
 using MES.Service.util;
-using MESApplication.Attributes;
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Http;

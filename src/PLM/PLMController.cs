@@ -1,5 +1,4 @@
 using ConsoleApp1;
-using MES.Service.Dto.webApi.Inventory;
 using MES.Service.service.PLM;
 using MES.Service.util;
 using Microsoft.AspNetCore.Http.HttpResults;
@@ -16,7 +15,7 @@ namespace MESApplication.Controllers.PLM
 
         private readonly WarehouseDownloadDoc wdd = new WarehouseDownloadDoc();
 
-        private const string ImageBaseDirectory = @"D:\MES_FTP\IQC\";
+        private static readonly string ImageBaseDirectory = AppSettings.IqcImageDirectory;
 
         private static bool IsInImageDirectory(string fullPath)
         {

@@ -1,0 +1,12 @@
+using MES.Service.Dto.webApi;
+using MES.Service.Modes;
+
+namespace MES.Service.service.BasicData;
+
+public class SalesReturnNoticeManager : Repository<SalesReturnNotice>
+{
+    /// <summary>Inserts or updates by the ERP's Id.</summary>
+    public bool Save(SaleReturnNotice notice) => InsertOrUpdate(notice);
+
+    public bool SaveList(List<SaleReturnNotice> notices) => notices.Count(Save) == notices.Count;
+}
