@@ -8,7 +8,7 @@ namespace MES.Service.service;
 public class ProductionOrderManager : Repository<MesProductionOrder>
 {
     /// <summary>Inserts or updates by the ERP's Id.</summary>
-    public bool Save(ErpProductionOrder order) => InsertOrUpdate(order);
+    public bool Save(ErpProductionOrder order) => GetById(order.Id) == null ? Insert(order) : Update(order);
 
     public bool SaveList(List<ErpProductionOrder> orders) => orders.Count(Save) == orders.Count;
 

@@ -25,9 +25,6 @@ public class SimpleClient<T> where T : class, new()
     public int InsertReturnIdentity(T insertObj) => Context.Run(InsertSql(insertObj, out var values) + "; SELECT last_insert_rowid()",
         values, command => Convert.ToInt32(command.ExecuteScalar()));
 
-    /// <summary>Stores the row as given when its key is not stored yet, else updates the stored row.</summary>
-    public bool InsertOrUpdate(T data) => GetById(Table.Key.GetValue(data)) == null ? Insert(data) : Update(data);
-
     public bool Update(T updateObj)
     {
         var columns = Table.Columns.Where(c => c != Table.Key).ToList();

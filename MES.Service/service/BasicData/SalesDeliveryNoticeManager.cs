@@ -8,7 +8,7 @@ public class SalesDeliveryNoticeManager : Repository<SalesDeliveryNotice>
     /// <summary>Inserts or updates the notice by the ERP's Id and replaces its lines.</summary>
     public bool Save(SaleDeliveryNotice notice)
     {
-        var saved = InsertOrUpdate(notice);
+        var saved = GetById(notice.Id) == null ? Insert(notice) : Update(notice);
         var details = new SalesDeliveryNoticeDetailManager();
         details.Delete(d => d.Pid == notice.Id);
         foreach (var detail in notice.SalesDeliveryNoticeDetails ?? [])

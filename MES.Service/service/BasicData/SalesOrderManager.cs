@@ -8,7 +8,7 @@ public class SalesOrderManager : Repository<SalesOrder>
     /// <summary>Inserts or updates the order by the ERP's Id and replaces its lines.</summary>
     public bool Save(SalesOrders order)
     {
-        var saved = InsertOrUpdate(order);
+        var saved = GetById(order.Id) == null ? Insert(order) : Update(order);
         var details = new SalesOrderDetailManager();
         details.Delete(d => d.Pid == order.Id);
         foreach (var detail in order.SalesOrderDetails ?? [])

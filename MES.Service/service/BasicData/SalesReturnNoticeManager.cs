@@ -6,7 +6,7 @@ namespace MES.Service.service.BasicData;
 public class SalesReturnNoticeManager : Repository<SalesReturnNotice>
 {
     /// <summary>Inserts or updates by the ERP's Id.</summary>
-    public bool Save(SaleReturnNotice notice) => InsertOrUpdate(notice);
+    public bool Save(SaleReturnNotice notice) => GetById(notice.Id) == null ? Insert(notice) : Update(notice);
 
     public bool SaveList(List<SaleReturnNotice> notices) => notices.Count(Save) == notices.Count;
 }

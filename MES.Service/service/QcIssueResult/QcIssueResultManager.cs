@@ -26,9 +26,10 @@ public class QcIssueResultManager : Repository<MesQcIssueResult>
 
     public bool SaveProcessNo(string releaseNo, string instanceId)
     {
-        var row = GetByReleaseNo(releaseNo) ?? new MesQcIssueResult { ReleaseNo = releaseNo };
+        var row = GetByReleaseNo(releaseNo);
+        if (row == null) return Insert(new MesQcIssueResult { ReleaseNo = releaseNo, ProcessNo = instanceId });
         row.ProcessNo = instanceId;
-        return InsertOrUpdate(row);
+        return Update(row);
     }
 
     /// <summary>Upsert by ReleaseNo: a stored row keeps its Id and ProcessNo and takes the ERP's Result.</summary>
