@@ -69,8 +69,7 @@ public class MesInvItemOutsManager : Repository<MesInvItemOuts>
     /// <summary>Books one barcode from stock on the slip's line of its item; answers that line.</summary>
     public MesInvItemOutItems ScanCode(WarehouseQuery query)
     {
-        var itemOut = GetItemOut(query.Id);
-        if (itemOut.Status == 1) throw new Exception("出库单已审核: " + itemOut.ItemOutNo);
+        var itemOut = GetUnauditedItemOut(query.Id);
         var stock = stocks.GetList(s => s.ItemBarcode == query.Barcode && s.Quantity > 0).FirstOrDefault()
                     ?? throw new Exception("条码不存在或已出库: " + query.Barcode);
         var lines = GetItems(query).Where(i => i.ItemNo == stock.ItemNo).ToList();
@@ -95,8 +94,7 @@ public class MesInvItemOutsManager : Repository<MesInvItemOuts>
 
     public bool Audit(WarehouseQuery query)
     {
-        var itemOut = GetItemOut(query.Id);
-        if (itemOut.Status == 1) throw new Exception("出库单已审核: " + itemOut.ItemOutNo);
+        var itemOut = GetUnauditedItemOut(query.Id);
         itemOut.Status = 1;
         return Update(itemOut);
     }
@@ -148,6 +146,12 @@ public class MesInvItemOutsManager : Repository<MesInvItemOuts>
         Push("MES_PRODUCTION_ORDER", "ProductionPick", query.UserName, GetProductionOrder(query.TaskNo));
 
     private MesInvItemOuts GetItemOut(int? id) => GetById(id) ?? throw new Exception("出库单不存在: " + id);
+
+    private MesInvItemOuts GetUnauditedItemOut(int? id)
+    {
+        var itemOut = GetItemOut(id);
+        return itemOut.Status == 1 ? throw new Exception("出库单已审核: " + itemOut.ItemOutNo) : itemOut;
+    }
 
     private static bool CanDeApprove(MesInvItemOuts itemOut) => itemOut.Status == 1 && itemOut.NFlag != 1;
 
