@@ -68,10 +68,9 @@ namespace MESApplication.Controllers.Base
         [HttpPost("GetByPid")]
         public ResponseResult ResetUpdate([FromBody] JObject data)
         {
-           decimal pid =Convert.ToDecimal( data["pid"].ToString());
-      
             try
             {
+                decimal pid =Convert.ToDecimal( data["pid"].ToString());
                 var entity = m.GetById(pid);
                 var list = m.GetList(it=>it.Pid==pid);
                 list.Add(entity);
@@ -125,9 +124,9 @@ namespace MESApplication.Controllers.Base
         [HttpPost("GetById")]
         public ResponseResult GetById([FromBody] JObject data)
         {
-            decimal id =Convert.ToDecimal( data["id"].ToString());
             try
             {
+                decimal id =Convert.ToDecimal( data["id"].ToString());
                 var data2 = new
                 {
                     tbBillList = m.GetById(id)

@@ -33,7 +33,9 @@ namespace MESApplication.Controllers.QcIssueResult
                 System.Diagnostics.Debug.WriteLine("getQcIssueResultDetail: " + json);
 
                 //提取子字符串
-                string jsonPart = providerResult.Substring(providerResult.IndexOf("{"));
+                int jsonStart = providerResult.IndexOf("{");
+                if (jsonStart < 0) return StatusCode(500, "启动钉钉工作流实例失败: " + providerResult);
+                string jsonPart = providerResult.Substring(jsonStart);
 
                 // 2. 将JSON部分解析为JObject
                 var tempObj = JObject.Parse(jsonPart);
