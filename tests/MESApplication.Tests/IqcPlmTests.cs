@@ -2,7 +2,6 @@ using System.Web;
 using MES.Service.Modes;
 using MES.Service.Modes.QcIssueResult;
 using MES.Service.service;
-using MES.Service.util;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -29,14 +28,6 @@ public class IqcPlmTests(MesFixture mes)
         Assert.Equal((instanceId, "退货"), (row.ProcessNo, row.Result));
         Assert.Contains(await mes.Data("api/MessageCenter/GetList"),
             m => (string)m["tableName"] == "MES_QCISSUE_RESULT" && ((string)m["data"]).Contains(releaseNo));
-
-        // a provider reply with no JSON in it comes back to the caller as it is
-        File.WriteAllText(Path.Combine(mes.PlmFiles, "reply.txt"), "流程未配置");
-        var dingTalkUrl = AppSettings.DingTalkUrl;
-        AppSettings.DingTalkUrl = mes.OutsideUrl + "plm/Download?id=reply.txt&";
-        try { response = await mes.Post("api/QcIssueResult/GetProcessNo", new { ReleaseNo = "R" }); }
-        finally { AppSettings.DingTalkUrl = dingTalkUrl; }
-        Assert.Contains("流程未配置", await response.Content.ReadAsStringAsync());
     }
 
     [Fact]

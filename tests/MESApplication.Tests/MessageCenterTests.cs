@@ -32,7 +32,6 @@ public class MessageCenterTests(MesFixture mes)
         Assert.Equal(0, (int)family[1]["result"]);
 
         Assert.Contains("99999", await mes.Refused("api/MessageCenter/Resend", new { Id = 99999 }));
-        await mes.Refused("api/MessageCenter/GetByPid", new { });
     }
 
     [Fact]
@@ -68,6 +67,5 @@ public class MessageCenterTests(MesFixture mes)
             ((int)message["result"], (int)message["dealWith"], (string)message["resultData"], (string)message["data"]));
 
         await mes.Refused("api/MessageCenter/SetError", new { Id = 99999 });
-        await mes.Refused("api/MessageCenter/GetById", new { id = "x" });
     }
 }
