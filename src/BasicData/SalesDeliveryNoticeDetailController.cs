@@ -47,7 +47,7 @@ namespace MESApplication.Controllers.BasicData
             try
             {
                 dynamic tbBillList = new System.Dynamic.ExpandoObject();
-                tbBillList.tbBillList = m.GetById((object)id);
+                tbBillList.tbBillList = m.GetById(id);
                 return new ResponseResult { status = 0, message = "OK", data = tbBillList };
             }
             catch (Exception ex)

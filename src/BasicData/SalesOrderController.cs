@@ -35,7 +35,7 @@ namespace MESApplication.Controllers.BasicData
             model.Url = URL + "Save";
             model.Method = METHOD;
             model.Data = JsonConvert.SerializeObject(salesOrders);
-            model.Status = (short)1;
+            model.Status = 1;
             model.CreateBy = "PL017";
             try
             {
@@ -73,7 +73,7 @@ namespace MESApplication.Controllers.BasicData
             model.Url = URL + "SaveList";
             model.Method = METHOD;
             model.Data = JsonConvert.SerializeObject(units);
-            model.Status = (short)1;
+            model.Status = 1;
             model.CreateBy = "PL017";
             try
             {
@@ -126,7 +126,7 @@ namespace MESApplication.Controllers.BasicData
             try
             {
                 dynamic tbBillList = new System.Dynamic.ExpandoObject();
-                tbBillList.tbBillList = m.GetById((object)id);
+                tbBillList.tbBillList = m.GetById(id);
                 return new ResponseResult { status = 0, message = "OK", data = tbBillList };
             }
             catch (Exception ex)
