@@ -66,7 +66,7 @@ namespace MESApplication.Controllers.Base
         }
 
         [HttpPost("GetByPid")]
-        public ResponseResult ResetUpdate([FromBody] JObject data)
+        public ResponseResult GetByPid([FromBody] JObject data)
         {
             try
             {
@@ -127,11 +127,11 @@ namespace MESApplication.Controllers.Base
             try
             {
                 decimal id =Convert.ToDecimal( data["id"].ToString());
-                var data2 = new
+                var tbBillList = new
                 {
                     tbBillList = m.GetById(id)
                 };
-                return new ResponseResult { status = 0, message = "OK", data = data2 };
+                return new ResponseResult { status = 0, message = "OK", data = tbBillList };
             }
             catch (Exception ex)
             {
