@@ -39,10 +39,7 @@ namespace MESApplication.Controllers.PLM
             try
             {
 
-                dynamic obj = new System.Dynamic.ExpandoObject();
-
-
-                obj = m.RetrieveDrawings(ItemNo);
+                var obj = m.RetrieveDrawings(ItemNo);
 
                 return new ResponseResult { status = 0, message = "OK", data = obj };
 
@@ -63,8 +60,7 @@ namespace MESApplication.Controllers.PLM
         [HttpGet("GetImageNames")]
         public IActionResult GetImageNames(string releaseNo)
         {
-            string baseDirectory = ImageBaseDirectory;
-            string folderPath = Path.GetFullPath(Path.Combine(baseDirectory, releaseNo));
+            string folderPath = Path.GetFullPath(Path.Combine(ImageBaseDirectory, releaseNo));
 
             // 检查文件夹是否存在
             if (!IsInImageDirectory(folderPath) || !Directory.Exists(folderPath))

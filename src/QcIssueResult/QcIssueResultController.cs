@@ -37,14 +37,12 @@ namespace MESApplication.Controllers.QcIssueResult
                 if (jsonStart < 0) return StatusCode(500, "启动钉钉工作流实例失败: " + providerResult);
                 string jsonPart = providerResult.Substring(jsonStart);
 
-                // 2. 将JSON部分解析为JObject
+                // 将JSON部分解析为JObject
                 var tempObj = JObject.Parse(jsonPart);
 
                 var InstanceId = tempObj["InstanceId"].ToString();
 
-                dynamic obj = new ExpandoObject();
-                string taskId = InstanceId;
-                obj.tbBillList = m.SaveProcessNo(getQcIssueResultDetail.ReleaseNo, InstanceId);
+                m.SaveProcessNo(getQcIssueResultDetail.ReleaseNo, InstanceId);
 
                 return Ok(providerResult);
             }
